@@ -422,7 +422,7 @@ namespace SendLaterHelper
 						}
 
 						// пробуем открыть нужный языковый файл
-						if(false == Init(Globals.GetAppPath() + "\\" + strRegLngFilename, sMainSection))
+						if(false == Init(sDir + "\\" + strRegLngFilename, sMainSection))
 						{
 							strRegLngFilename = "";
 							return false;
@@ -434,7 +434,7 @@ namespace SendLaterHelper
 					else
 					{
 						// пробуем открыть нужный языковый файл
-						if(false == Init(Globals.GetAppPath() + "\\" + strRegLngFilename, sMainSection))
+						if(false == Init(sDir + "\\" + strRegLngFilename, sMainSection))
 						{
 							// отмечаем для повтороной попытки открыть язфайл (для найденного по langID, либо для дефолтного
 							sIgnoreLng = strRegLngFilename;

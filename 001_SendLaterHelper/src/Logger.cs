@@ -89,7 +89,7 @@ namespace SendLaterHelper
                 {
                     // FileShare.Read lets other programs read the file while it stays open here.
                     if ((m_fLog == null) && !String.IsNullOrEmpty(m_sLogFilename))
-                        m_fLog = new StreamWriter(File.Open(m_sLogFilename, FileMode.OpenOrCreate, FileAccess.Write, FileShare.Read),Encoding.UTF8);
+                        m_fLog = new StreamWriter(File.Open(m_sLogFilename, FileMode.Append, FileAccess.Write, FileShare.Read),Encoding.UTF8);
                     if (m_fLog != null)
                     {
                         m_fLog.WriteLine(sLogEntry);
@@ -100,7 +100,7 @@ namespace SendLaterHelper
                     if (nType == ELogType.logtErr)
                     {
                         if ((m_fErr == null) && !String.IsNullOrEmpty(m_sErrFilename))
-                            m_fErr = new StreamWriter(File.Open(m_sErrFilename, FileMode.OpenOrCreate, FileAccess.Write, FileShare.Read),Encoding.UTF8);
+                            m_fErr = new StreamWriter(File.Open(m_sErrFilename, FileMode.Append, FileAccess.Write, FileShare.Read),Encoding.UTF8);
                         if (m_fErr != null)
                         {
                             m_fErr.WriteLine(sLogEntry);

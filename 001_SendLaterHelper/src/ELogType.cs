@@ -1,0 +1,17 @@
+namespace SendLaterHelper
+{
+    public enum ELogType
+    {
+        logtErr,
+        logtWarn,
+        logtInfo,
+    }
+
+    /// <summary>
+    /// Logger writes entries at or below its LogLevel.
+    /// </summary>
+    public enum ELogLevel
+    {
+        loglMin,
+    }
+}
