@@ -137,11 +137,13 @@ namespace SendLaterHelper.Tests
         {
             try
             {
-                Assert.True(Globals.Lang.Init(Write("de.lng", Version + "\"DE\"\n[SendLaterHelper]\nglobals = \"t\"\nforms = \"FormWizard\"\n" +
+                string file = Write("de.lng", Version + "\"DE\"\n[SendLaterHelper]\nglobals = \"t\"\nforms = \"FormWizard\"\n" +
                     "[SendLaterHelper.t]\n[SendLaterHelper.FormWizard]\n.Text = \"Assistent\"\n.ClientSize = \"Width=700\"\n" +
-                    "panel1.btnHelp = \"Hilfe\"\npanel1.btnHelp.Left = \"20\"\nlang.rdStep1 = \"Standardzeit\"\n"), "SendLaterHelper"));
+                    "panel1.btnHelp = \"Hilfe\"\npanel1.btnHelp.Left = \"20\"\nlang.rdStep1 = \"Standardzeit\"\n");
                 Ui.Run(() =>
                 {
+                    // Inside Ui.Run: the first use of Ui loads en.lng into Globals.Lang.
+                    Assert.True(Globals.Lang.Init(file, "SendLaterHelper"));
                     var wizard = new FormWizard();
                     Assert.Equal("Assistent", wizard.Text);
                     Assert.Equal(700, wizard.ClientSize.Width);
