@@ -12,12 +12,7 @@ namespace Microsoft.Exchange.WebServices.Data
     /// </summary>
     public delegate bool AutodiscoverRedirectionUrlValidationCallback(string redirectionUrl);
 
-    public abstract class ExchangeCredentials
-    {
-        internal abstract ICredentials NetworkCredentials { get; }
-    }
-
-    public sealed class WebCredentials : ExchangeCredentials
+    public sealed class WebCredentials
     {
         private readonly NetworkCredential m_credential;
 
@@ -26,7 +21,7 @@ namespace Microsoft.Exchange.WebServices.Data
             m_credential = new NetworkCredential(username, password);
         }
 
-        internal override ICredentials NetworkCredentials
+        internal ICredentials NetworkCredentials
         {
             get { return m_credential; }
         }
@@ -34,7 +29,7 @@ namespace Microsoft.Exchange.WebServices.Data
 
     public class ExchangeService
     {
-        public ExchangeCredentials Credentials { get; set; }
+        public WebCredentials Credentials { get; set; }
 
         public bool UseDefaultCredentials { get; set; }
 

@@ -60,7 +60,6 @@ class Handler(BaseHTTPRequestHandler):
 
 def main():
     parser = argparse.ArgumentParser(description=__doc__.splitlines()[0])
-    parser.add_argument('--port', type=int, default=443)
     parser.add_argument('--cert', required=True)
     parser.add_argument('--key', required=True)
     parser.add_argument('--mailbox', nargs=3, action='append', default=[], metavar=('EMAIL', 'PASSWORD', 'EWSURL'))
@@ -71,11 +70,11 @@ def main():
     Handler.redirects = {email.lower(): url for email, url in args.redirect}
     Handler.delays = {email.lower(): float(seconds) for email, seconds in args.delay}
 
-    server = ThreadingHTTPServer(('localhost', args.port), Handler)
+    server = ThreadingHTTPServer(('localhost', 443), Handler)
     context = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
     context.load_cert_chain(args.cert, args.key)
     server.socket = context.wrap_socket(server.socket, server_side=True)
-    print('autodiscover stand-in on https://localhost:%d' % args.port, flush=True)
+    print('autodiscover stand-in on https://localhost', flush=True)
     server.serve_forever()
 
 
