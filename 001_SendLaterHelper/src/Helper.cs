@@ -51,7 +51,7 @@ namespace SendLaterHelper
                 string sExe = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\SendLater.exe";
                 try
                 {
-                    Process.Start(sExe, "-AddinSession " + Options.SessionID);
+                    Process.Start(sExe, "-AddinSession " + session);
                 }
                 catch
                 {

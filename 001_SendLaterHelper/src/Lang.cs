@@ -803,7 +803,7 @@ namespace SendLaterHelper
 				{
 					lines.Add(sPrefix + ".Bounds=\"Left=" + ctl.Left + ",Top=" + ctl.Top + ",Width=" + ctl.Width + ",Height=" + ctl.Height + "\"");
 					if(ctl.AutoSize)
-						lines.Add(sPrefix + ".AutoSize=" + (ctl.AutoSize ? "1" : "0"));
+						lines.Add(sPrefix + ".AutoSize=\"" + (ctl.AutoSize ? "1" : "0") + "\"");
 				}
 			}
 

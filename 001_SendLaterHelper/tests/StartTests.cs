@@ -63,6 +63,31 @@ namespace SendLaterHelper.Tests
             Assert.Matches(@" Err\[0x80131509\] in StartTests\.point: InvalidOperationException: broken$", lines[1]);
         }
 
+        [Fact]
+        public void Logger_AddsToTheFilesOfAnEarlierRun()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                foreach (string text in new[] { "first run", "second" })
+                    using (var logger = new Logger(dir, "SendLaterHelper", true, true))
+                        logger.Log(text, 1, "StartTests.point", ELogType.logtErr, ELogLevel.loglMin);
+
+                foreach (string file in new[] { "SendLaterHelper.log", "SendLaterHelper.err" })
+                {
+                    string[] lines = File.ReadAllLines(Path.Combine(dir, file));
+                    Assert.Equal(2, lines.Length);
+                    Assert.EndsWith(": first run", lines[0]);
+                    Assert.EndsWith(": second", lines[1]);
+                }
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
         internal static string ReadFrom(string path, long offset)
         {
             using (var stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))

@@ -103,7 +103,7 @@ namespace ElveZa
 
                 service.Url = null;
 
-                service.AutodiscoverUrl(sEmailAddress, AutoDiscover_Callback);
+                service.AutodiscoverUrl(sEmailAddress, redirectionUrl => AutoDiscover_Callback(redirectionUrl, sEmailAddress));
 
                 m_sResultUrl = service.Url.ToString();
 
@@ -125,13 +125,14 @@ namespace ElveZa
 
 
         // returns false only if the redirection should not be followed.
-        private static bool AutoDiscover_Callback(string redirectionUrl)
+        private static bool AutoDiscover_Callback(string redirectionUrl, string sEmailAddress)
         {
             Uri uri = new Uri(redirectionUrl);
+            string sDomain = sEmailAddress.Substring(sEmailAddress.LastIndexOf('@') + 1).ToLowerInvariant();
             // The default for the validation callback is to reject the URL.
             bool result = false;
 
-            if (uri.Scheme == "https")
+            if (uri.Scheme == "https" && (uri.Host == sDomain || uri.Host.EndsWith("." + sDomain)))
             {
                 result = true;
             }

@@ -23,6 +23,7 @@ namespace ElveZa.Tests
                 " --mailbox alice@localhost secret https://localhost/EWS/Exchange.asmx" +
                 " --mailbox bob@localhost pw https://localhost/bob/EWS/Exchange.asmx --redirect bob@localhost https://localhost/moved/autodiscover.xml" +
                 " --mailbox dave@localhost pw https://localhost/dave/EWS/Exchange.asmx --redirect dave@localhost http://localhost/moved/autodiscover.xml" +
+                " --mailbox erin@localhost pw https://localhost/erin/EWS/Exchange.asmx --redirect erin@localhost https://autodiscover.other.example/moved/autodiscover.xml" +
                 " --mailbox carol@localhost pw https://localhost/carol/EWS/Exchange.asmx --delay carol@localhost 30") { UseShellExecute = false });
 
             for (var watch = Stopwatch.StartNew(); ; Thread.Sleep(200))
@@ -66,13 +67,16 @@ namespace ElveZa.Tests
         }
 
         [Fact]
-        public void Redirection_IsFollowedToHttpsOnly()
+        public void Redirection_IsFollowedToHttpsInTheAddressesDomainOnly()
         {
             Assert.True(m_lib.AutoDiscover("bob@localhost", "bob@localhost", "pw"));
             Assert.Equal("https://localhost/bob/EWS/Exchange.asmx", m_lib.ResultUrl);
 
             Assert.False(m_lib.AutoDiscover("dave@localhost", "dave@localhost", "pw"));
             Assert.Contains("redirection to http://localhost/moved/autodiscover.xml was refused", m_lib.LastError);
+
+            Assert.False(m_lib.AutoDiscover("erin@localhost", "erin@localhost", "pw"));
+            Assert.Contains("redirection to https://autodiscover.other.example/moved/autodiscover.xml was refused", m_lib.LastError);
         }
 
         [Fact]
