@@ -55,11 +55,10 @@ namespace ElveZa
         private bool AutoDiscoverWithDoEvents(string sEmailAddress)
         {
             Thread thread = new Thread(AutoDiscoverWithDoEvents_ThreadProc);
-            int iThreadId = thread.ManagedThreadId;
             bool bAbort = false;
 
             m_sResultUrl = null;
-            thread.Start((object)sEmailAddress);
+            thread.Start(sEmailAddress);
             while (!thread.Join(1))
             {
                 System.Windows.Forms.Application.DoEvents();
