@@ -93,13 +93,13 @@ namespace SendLaterHelper
             // Always false while activated() is false, whatever is stored. The "1"/"0" string is
             // stored as a numeric DWORD, which reads back as "1"/"0".
             get { return activated() && ReadDWordOpt("SendSubmitedMails", "0", getRegPathSession()) == "1"; }
-            set { WriteDWordOpt("SendSubmitedMails", value ? "1" : "0", getRegPathSession(), true, RegistryValueKind.DWord); ; }
+            set { WriteDWordOpt("SendSubmitedMails", value ? "1" : "0", getRegPathSession(), true, RegistryValueKind.DWord); }
         }
 
         public static bool InboxStatusEmail
         {
             get { return activated() && ReadDWordOpt("InboxStatusEmail", "0", getRegPathSession()) == "1"; }
-            set { WriteDWordOpt("InboxStatusEmail", value ? "1" : "0", getRegPathSession(), true, RegistryValueKind.DWord); ; }
+            set { WriteDWordOpt("InboxStatusEmail", value ? "1" : "0", getRegPathSession(), true, RegistryValueKind.DWord); }
         }
 
         public static bool DirectSend
@@ -107,7 +107,7 @@ namespace SendLaterHelper
             // Stored inverted as SendByOutlook: DirectSend true is stored as "0". A missing value
             // reads as "1", so DirectSend is false.
             get { return activated() && ReadDWordOpt("SendByOutlook", "1", getRegPathSession()) == "0"; }
-            set { WriteDWordOpt("SendByOutlook", !value ? "1" : "0", getRegPathSession(), true, RegistryValueKind.DWord); ; }
+            set { WriteDWordOpt("SendByOutlook", !value ? "1" : "0", getRegPathSession(), true, RegistryValueKind.DWord); }
         }
 
         public static bool IgnoreWizardReminder

@@ -338,7 +338,7 @@ namespace SendLaterHelper.Forms
                     break;
                 default:
                     base.WndProc(ref m);
-                    break; ;
+                    break;
             }
         }
 
@@ -350,12 +350,11 @@ namespace SendLaterHelper.Forms
         {
             WinAPI.COPYDATASTRUCT cdata = (WinAPI.COPYDATASTRUCT)m.GetLParam(typeof(WinAPI.COPYDATASTRUCT));
             string sCmd = cdata.lpData ?? "";
-            string[] args = null; 
 
             sCmd = sCmd.Replace(',', ';');
             if (!sCmd.Contains(";"))
                 sCmd += ";";
-            args = sCmd.Split(';');
+            string[] args = sCmd.Split(';');
 
             if (this.Visible)
                 this.txtLatest.Text += sCmd + Environment.NewLine;
@@ -367,7 +366,7 @@ namespace SendLaterHelper.Forms
                 {
                     mtd.Invoke(CopyDataMethods, new object[] { args });
                     return;
-                };
+                }
             #endregion
         }
 
@@ -375,7 +374,7 @@ namespace SendLaterHelper.Forms
 
         void ICopyDataMethods.LaunchWizzard(String[] args)
         {
-            //отображаем массард. Если пробовали закрыть - закрываем предыдущий.
+            //отображаем мастер. Если пробовали закрыть - закрываем предыдущий.
             if (wizardForm != null)
             {
                 //try to close existing
@@ -419,7 +418,7 @@ namespace SendLaterHelper.Forms
                 else
                     //если отключено отображение Welcome formы
                 {
-                    //то последнее напоминание о массарде показываем из фермы содружества
+                    //то последнее напоминание о мастере показываем сразу
                     if (!Options.IgnoreWizardReminder
                         && new FormWizardReminder().ShowDialog() == DialogResult.Yes)
                         CopyDataMethods.LaunchWizzard(null);
@@ -427,7 +426,7 @@ namespace SendLaterHelper.Forms
                 }
             }
             else
-                //если массард пройден, но  все равно хотим показывать сообщение Welcome
+                //если мастер пройден, но  все равно хотим показывать сообщение Welcome
                 if (!Options.NoShowWelcome)
                 new FormWelcome().Show();
 
@@ -450,11 +449,11 @@ namespace SendLaterHelper.Forms
             if (!Options.ShowExitWarning)
                 return;
             var date = (args.Length >= 2)?args[1]:string.Empty;
-            var prgTread = new System.Threading.Thread(() => 
+            var formThread = new System.Threading.Thread(() => 
             {
                 Application.Run(new FormExit(date));
             });
-            prgTread.Start();
+            formThread.Start();
 
         }
 
