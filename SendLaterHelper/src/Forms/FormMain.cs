@@ -9,15 +9,15 @@ namespace SendLaterHelper.Forms
         private const string dbgMODULENAME = "FormMain";
 
         private System.ComponentModel.IContainer components = null;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button btnWizard;
         private System.Windows.Forms.Button btnService;
         private System.Windows.Forms.Button btnWelcome;
         private System.Windows.Forms.TextBox txtLatest;
-        private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.Button button2;
-        private System.Windows.Forms.Button button3;
-        private System.Windows.Forms.Button button4;
-        private System.Windows.Forms.Button button6;
+        private System.Windows.Forms.Label lblLatest;
+        private System.Windows.Forms.Button btnOptions;
+        private System.Windows.Forms.Button btnServer;
+        private System.Windows.Forms.Button btnExitWarning;
+        private System.Windows.Forms.Button btnNewMail;
         private System.Windows.Forms.Button btnTest;
         private System.Windows.Forms.Button btnWizardReminder;
 
@@ -36,28 +36,28 @@ namespace SendLaterHelper.Forms
 
         private void InitializeComponent()
         {
-            this.button1 = new System.Windows.Forms.Button();
+            this.btnWizard = new System.Windows.Forms.Button();
             this.btnService = new System.Windows.Forms.Button();
             this.btnWelcome = new System.Windows.Forms.Button();
             this.txtLatest = new System.Windows.Forms.TextBox();
-            this.label1 = new System.Windows.Forms.Label();
-            this.button2 = new System.Windows.Forms.Button();
-            this.button3 = new System.Windows.Forms.Button();
-            this.button4 = new System.Windows.Forms.Button();
-            this.button6 = new System.Windows.Forms.Button();
+            this.lblLatest = new System.Windows.Forms.Label();
+            this.btnOptions = new System.Windows.Forms.Button();
+            this.btnServer = new System.Windows.Forms.Button();
+            this.btnExitWarning = new System.Windows.Forms.Button();
+            this.btnNewMail = new System.Windows.Forms.Button();
             this.btnTest = new System.Windows.Forms.Button();
             this.btnWizardReminder = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
-            // button1
+            // btnWizard
             // 
-            this.button1.Location = new System.Drawing.Point(12, 12);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(75, 23);
-            this.button1.TabIndex = 2;
-            this.button1.Text = "wizzard";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.btnWizard.Location = new System.Drawing.Point(12, 12);
+            this.btnWizard.Name = "btnWizard";
+            this.btnWizard.Size = new System.Drawing.Size(75, 23);
+            this.btnWizard.TabIndex = 2;
+            this.btnWizard.Text = "wizzard";
+            this.btnWizard.UseVisualStyleBackColor = true;
+            this.btnWizard.Click += new System.EventHandler(this.btnWizard_Click);
             // 
             // btnService
             // 
@@ -87,54 +87,54 @@ namespace SendLaterHelper.Forms
             this.txtLatest.Size = new System.Drawing.Size(261, 120);
             this.txtLatest.TabIndex = 5;
             // 
-            // label1
+            // lblLatest
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(9, 133);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(155, 13);
-            this.label1.TabIndex = 6;
-            this.label1.Text = "Latest commands from Service:";
+            this.lblLatest.AutoSize = true;
+            this.lblLatest.Location = new System.Drawing.Point(9, 133);
+            this.lblLatest.Name = "lblLatest";
+            this.lblLatest.Size = new System.Drawing.Size(155, 13);
+            this.lblLatest.TabIndex = 6;
+            this.lblLatest.Text = "Latest commands from Service:";
             // 
-            // button2
+            // btnOptions
             // 
-            this.button2.Location = new System.Drawing.Point(12, 42);
-            this.button2.Name = "button2";
-            this.button2.Size = new System.Drawing.Size(75, 23);
-            this.button2.TabIndex = 7;
-            this.button2.Text = "options";
-            this.button2.UseVisualStyleBackColor = true;
-            this.button2.Click += new System.EventHandler(this.button2_Click);
+            this.btnOptions.Location = new System.Drawing.Point(12, 42);
+            this.btnOptions.Name = "btnOptions";
+            this.btnOptions.Size = new System.Drawing.Size(75, 23);
+            this.btnOptions.TabIndex = 7;
+            this.btnOptions.Text = "options";
+            this.btnOptions.UseVisualStyleBackColor = true;
+            this.btnOptions.Click += new System.EventHandler(this.btnOptions_Click);
             // 
-            // button3
+            // btnServer
             // 
-            this.button3.Location = new System.Drawing.Point(93, 41);
-            this.button3.Name = "button3";
-            this.button3.Size = new System.Drawing.Size(75, 23);
-            this.button3.TabIndex = 8;
-            this.button3.Text = "server";
-            this.button3.UseVisualStyleBackColor = true;
-            this.button3.Click += new System.EventHandler(this.button3_Click);
+            this.btnServer.Location = new System.Drawing.Point(93, 41);
+            this.btnServer.Name = "btnServer";
+            this.btnServer.Size = new System.Drawing.Size(75, 23);
+            this.btnServer.TabIndex = 8;
+            this.btnServer.Text = "server";
+            this.btnServer.UseVisualStyleBackColor = true;
+            this.btnServer.Click += new System.EventHandler(this.btnServer_Click);
             // 
-            // button4
+            // btnExitWarning
             // 
-            this.button4.Location = new System.Drawing.Point(174, 41);
-            this.button4.Name = "button4";
-            this.button4.Size = new System.Drawing.Size(75, 23);
-            this.button4.TabIndex = 9;
-            this.button4.Text = "exit warning";
-            this.button4.UseVisualStyleBackColor = true;
-            this.button4.Click += new System.EventHandler(this.button4_Click);
+            this.btnExitWarning.Location = new System.Drawing.Point(174, 41);
+            this.btnExitWarning.Name = "btnExitWarning";
+            this.btnExitWarning.Size = new System.Drawing.Size(75, 23);
+            this.btnExitWarning.TabIndex = 9;
+            this.btnExitWarning.Text = "exit warning";
+            this.btnExitWarning.UseVisualStyleBackColor = true;
+            this.btnExitWarning.Click += new System.EventHandler(this.btnExitWarning_Click);
             // 
-            // button6
+            // btnNewMail
             // 
-            this.button6.Location = new System.Drawing.Point(12, 70);
-            this.button6.Name = "button6";
-            this.button6.Size = new System.Drawing.Size(75, 23);
-            this.button6.TabIndex = 11;
-            this.button6.Text = "new mail";
-            this.button6.UseVisualStyleBackColor = true;
-            this.button6.Click += new System.EventHandler(this.button6_Click);
+            this.btnNewMail.Location = new System.Drawing.Point(12, 70);
+            this.btnNewMail.Name = "btnNewMail";
+            this.btnNewMail.Size = new System.Drawing.Size(75, 23);
+            this.btnNewMail.TabIndex = 11;
+            this.btnNewMail.Text = "new mail";
+            this.btnNewMail.UseVisualStyleBackColor = true;
+            this.btnNewMail.Click += new System.EventHandler(this.btnNewMail_Click);
             // 
             // btnTest
             // 
@@ -163,15 +163,15 @@ namespace SendLaterHelper.Forms
             this.ClientSize = new System.Drawing.Size(285, 281);
             this.Controls.Add(this.btnWizardReminder);
             this.Controls.Add(this.btnTest);
-            this.Controls.Add(this.button6);
-            this.Controls.Add(this.button4);
-            this.Controls.Add(this.button3);
-            this.Controls.Add(this.button2);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.btnNewMail);
+            this.Controls.Add(this.btnExitWarning);
+            this.Controls.Add(this.btnServer);
+            this.Controls.Add(this.btnOptions);
+            this.Controls.Add(this.lblLatest);
             this.Controls.Add(this.txtLatest);
             this.Controls.Add(this.btnWelcome);
             this.Controls.Add(this.btnService);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.btnWizard);
             this.Name = "FormMain";
             this.ShowIcon = false;
             this.ShowInTaskbar = false;
@@ -503,7 +503,7 @@ namespace SendLaterHelper.Forms
             m_nSetRest = rest;
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnWizard_Click(object sender, EventArgs e)
         {
             this.CopyDataMethods.LaunchWizzard(null);
 
@@ -520,22 +520,22 @@ namespace SendLaterHelper.Forms
             wForm.Show();
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void btnOptions_Click(object sender, EventArgs e)
         {
             this.ShowSendlaterOptions();
         }
 
-        private void button3_Click(object sender, EventArgs e)
+        private void btnServer_Click(object sender, EventArgs e)
         {
             FormMain.Instance.ShowSendlaterLogin();
         }
 
-        private void button4_Click(object sender, EventArgs e)
+        private void btnExitWarning_Click(object sender, EventArgs e)
         {
             this.CopyDataMethods.ShowExitWarning(new string[] { "ShowExitWarning", "whenever :>" });
         }
 
-        private void button6_Click(object sender, EventArgs e)
+        private void btnNewMail_Click(object sender, EventArgs e)
         {
             this.DisplayNewMail();
         }
